@@ -61,6 +61,7 @@ namespace Elvavan.SoftwareUpdater
             {
                 Environment = ParseEnvironment(options.Environment),
                 Quiet = options.Quiet,
+                KeepLog = options.KeepLog,
                 Force = options.Force
             };
         }
