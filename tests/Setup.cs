@@ -17,6 +17,7 @@ namespace Elvavan.SoftwareUpdater.Tests
         public static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
         public static readonly string Installed = Path.Combine(ProgramFolders.CommonApplicationData, "installed");
         public static readonly string Log = Path.Combine(ProgramFolders.CommonApplicationData, "ElvavanSoftwareUpdater.log");
+        private static long logStart;
 
         static Setup()
         {
@@ -24,8 +25,6 @@ namespace Elvavan.SoftwareUpdater.Tests
             Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             File.AppendAllText(Log, "");
         }
-
-        private static long logStart;
 
         public static string PackageSource()
         {
