@@ -14,12 +14,12 @@ namespace Elvavan.SoftwareUpdater.Tests
         {
             Setup.AddPackage(Setup.PackageSource(), "Demo", "beta", "package");
 
-            Assert.Equal(0, Setup.Install("-p Demo -b beta -e \"A=1;B = 2\" -k -f"));
+            Assert.Equal(0, Setup.Install("-p Demo -b beta -e \"A=1;B = 2=3\" -k -f"));
             Assert.True(File.Exists(Path.Combine(Setup.Installed, "Demo_beta.msi")));
             Assert.False(File.Exists(copy));
             var lines = File.ReadAllLines(msiexecLog);
             Assert.Contains("A=1", lines);
-            Assert.Contains("B=2", lines);
+            Assert.Contains("B=2=3", lines);
             Assert.Contains("REINSTALL=ALL", File.ReadAllText(msiexecLog));
 
             Assert.Equal(0, Setup.Install("-p Demo -b beta"));

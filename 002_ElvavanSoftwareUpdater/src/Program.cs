@@ -67,12 +67,12 @@ namespace Elvavan.SoftwareUpdater
         }
 
         /// <summary>
-        /// Each entry splits on '=' and both sides are trimmed: " A = 1 " gives A→1. A duplicate
+        /// Each entry splits on its first '=' and both sides are trimmed: " A = 1 " gives A→1. A duplicate
         /// name throws from ToDictionary and ends with exit code 1.
         /// </summary>
         static Dictionary<string, string> ParseEnvironment(IEnumerable<string> variables)
         {
-            return variables.Select(value => value.Split('=').Select(v => v.Trim())).ToDictionary(pair => pair.First(), pair => pair.Last());
+            return variables.Select(value => value.Split(new[] { '=' }, 2).Select(v => v.Trim())).ToDictionary(pair => pair.First(), pair => pair.Last());
         }
     }
 }
