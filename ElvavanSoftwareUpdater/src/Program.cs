@@ -10,7 +10,7 @@ namespace Elvavan.SoftwareUpdater
         /// </summary>
         static void Main()
         {
-                ServiceBase.Run(new Service());
+            ServiceBase.Run(new Service());
         }
     }
 }
