@@ -45,12 +45,12 @@ namespace Elvavan.SoftwareUpdater
                 );
         }
 
-        static PackageSpecification HandleCommandLineError(IEnumerable<Error> error)
+        static PackageSpecification HandleCommandLineError(IEnumerable<Error> errors)
         {
             // Only the first parser error is reported, and throwing here makes Main return 1.
             throw new CommandLineException(
                   SentenceBuilder.Create()
-                      .FormatError(error.Head()));
+                      .FormatError(errors.Head()));
         }
 
         static PackageSpecification ConvertCommandLineArgs(Options options)
